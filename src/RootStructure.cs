@@ -143,6 +143,11 @@ namespace Watermark
 			return NSColor.FromRgba(Color[0], Color[1], Color[2], Color[3]);
 		}
 
+		public Layer Copy()
+		{
+			return (Layer)MemberwiseClone();
+		}
+
 	}
 
 

@@ -40,5 +40,10 @@ namespace Watermark
 			string desktopPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
 			Folder = Path.Combine (desktopPath, "123watermark");
 		}
+
+		public Profile Copy ()
+		{
+			return (Profile)MemberwiseClone ();
+		}
 	}
 }

@@ -57,14 +57,16 @@ namespace Watermark
 
         #region Public method
 
+		static string LicenseUrl => Environment.GetEnvironmentVariable ("WATERMARK_LICENSE_URL") ?? "https://license.example/license/check123.php";
+
         public static int IsValidRegData (string Email, string Code)
 		{
 			ServicePointManager.Expect100Continue = true;
-			ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+			ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
 			var client = new WebClient ();
-			string url = String.Format ("https://license.example/license/check123.php?action=open&key={0}&email={1}&compname={2}",
-							 	Uri.EscapeDataString (Code ?? ""), Uri.EscapeDataString (Email ?? ""), Uri.EscapeDataString (Environment.MachineName ?? ""));
+			string url = String.Format ("{3}?action=open&key={0}&email={1}&compname={2}",
+							 	Uri.EscapeDataString (Code ?? ""), Uri.EscapeDataString (Email ?? ""), Uri.EscapeDataString (Environment.MachineName ?? ""), LicenseUrl);
 			try 
 			{
 				string result = client.DownloadString (url);
@@ -83,11 +85,11 @@ namespace Watermark
 		public static bool Register (string Email, string Code)
 		{
 			ServicePointManager.Expect100Continue = true;
-			ServicePointManager.SecurityProtocol = SecurityProtocolType.Ssl3 | SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
+			ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
 			var client = new WebClient ();
-			string url = String.Format ("https://license.example/license/check123.php?action=register&key={0}&email={1}&compname={2}",
-							 	Uri.EscapeDataString (Code ?? ""), Uri.EscapeDataString (Email ?? ""), Uri.EscapeDataString (Environment.MachineName ?? ""));
+			string url = String.Format ("{3}?action=register&key={0}&email={1}&compname={2}",
+							 	Uri.EscapeDataString (Code ?? ""), Uri.EscapeDataString (Email ?? ""), Uri.EscapeDataString (Environment.MachineName ?? ""), LicenseUrl);
 			try 
 			{
 				string result = client.DownloadString (url);
@@ -110,6 +112,7 @@ namespace Watermark
 			{
 				var proc = new Process ();
                 proc.StartInfo.FileName = "https://store.payproglobal.com/checkout?products[1][id]=PRODUCT_ID";
+                proc.StartInfo.UseShellExecute = true;
                 proc.Start ();
 			}
 		}
@@ -125,7 +128,7 @@ namespace Watermark
 
 		partial void btnPurchaseClicked(NSObject sender)
 		{
-			Process.Start ("https://store.payproglobal.com/checkout?products[1][id]=PRODUCT_ID");
+			Process.Start (new ProcessStartInfo ("https://store.payproglobal.com/checkout?products[1][id]=PRODUCT_ID") { UseShellExecute = true });
 		}
 
 		partial void btnRegisterClicked(NSObject sender)
@@ -161,7 +164,7 @@ namespace Watermark
 
 		partial void lblWebsiteClicked(NSObject sender)
 		{
-			Process.Start ("https://www.product.example/");
+			Process.Start (new ProcessStartInfo ("https://www.product.example/") { UseShellExecute = true });
 		}
 		#endregion
 	}

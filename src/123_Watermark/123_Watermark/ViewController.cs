@@ -86,7 +86,7 @@ namespace Watermark
             if (AppSettings == null)
                 AppSettings = Settings.Load(AppSettingsFile);
 
-            IsDemoVersion = RegisterViewController.IsValidRegData(AppSettings.RegEmail, AppSettings.RegCode) == 0;
+            IsDemoVersion = RegisterViewController.IsValidRegData(AppSettings.RegEmail, AppSettings.RegCode) != 1;
 
             Title = IsDemoVersion ? "123 WATERMARK [UNREGISTERED]" : "123 WATERMARK [REGISTERED]";
 
@@ -616,7 +616,7 @@ namespace Watermark
                 // try open target folder
                 if (TheProject.ShowImagesAfterProcessing)
                 {
-                    Process.Start(progress_dialog.TargetPath);
+                    Process.Start(new ProcessStartInfo(progress_dialog.TargetPath) { UseShellExecute = true });
                 }
 
             };
@@ -1849,7 +1849,7 @@ namespace Watermark
             if (tbLayers.SelectedRowCount > 0)
             {
                 currentLayerIndex = (int)tbLayers.SelectedRow;
-                TheProject.Layers.Add(TheProject.Layers[currentLayerIndex]);
+                TheProject.Layers.Add(TheProject.Layers[currentLayerIndex].Copy());
                 layersDataSource.Update(TheProject.Layers);
                 tbLayers.ReloadData();
                 tbLayers.SelectRow(TheProject.Layers.Count - 1, true);
@@ -1938,7 +1938,7 @@ namespace Watermark
             if (tvProfiles.SelectedRowCount > 0)
             {
                 currentProfileIndex = (int)tvProfiles.SelectedRow;
-                TheProject.Profiles.Add(TheProject.Profiles[currentProfileIndex]);
+                TheProject.Profiles.Add(TheProject.Profiles[currentProfileIndex].Copy());
                 profilesDataSource.Update(TheProject.Profiles);
                 tvProfiles.ReloadData();
                 tvProfiles.SelectRow(TheProject.Profiles.Count - 1, true);
@@ -2034,7 +2034,7 @@ namespace Watermark
 
         partial void btnInsertSymbol(NSObject sender)
         {
-            Process.Start("https://emojipedia.org/");
+            Process.Start(new ProcessStartInfo("https://emojipedia.org/") { UseShellExecute = true });
         }
 
         partial void btnInsertCounter(NSObject sender)

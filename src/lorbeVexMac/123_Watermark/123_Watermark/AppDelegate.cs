@@ -53,13 +53,13 @@ namespace Watermark
 		[Action("menuButtonHelpSupport:")]
 		private void menuButtonHelpSupport(Foundation.NSObject sender)
 		{
-			System.Diagnostics.Process.Start("https://helpdesk.example/support/tickets/new");
+			System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://helpdesk.example/support/tickets/new") { UseShellExecute = true });
 		}
 
 		[Action("menuButtonHelpUserGuide:")]
 		private void menuButtonHelpUserGuide(Foundation.NSObject sender)
 		{
-			System.Diagnostics.Process.Start("https://helpdesk.example/support/home");
+			System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://helpdesk.example/support/home") { UseShellExecute = true });
 		}
 
 		void ReleaseDesignerOutlets()
