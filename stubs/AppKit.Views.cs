@@ -231,12 +231,9 @@ namespace AppKit
 	public class NSColorWell : NSControl
 	{
 		public NSColor Color { get; set; } = NSColor.White;
-		public bool IsActive { get; private set; }
-
 		// Cocoa opens the colour panel for the well; a person's colour then comes with `set`.
 		public void Activate(bool exclusive)
 		{
-			IsActive = true;
 			Console.WriteLine("color panel: " + Color);
 		}
 

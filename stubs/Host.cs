@@ -20,9 +20,9 @@ namespace AppKit
 		internal static string ReadAnswer()
 		{
 			string line;
-			while ((line = input?.ReadLine()) != null && (line.Trim() == "" || line.TrimStart().StartsWith("#")))
-			{
-			}
+			do
+				line = input?.ReadLine();
+			while (line != null && (line.Trim() == "" || line.TrimStart().StartsWith("#")));
 			return line?.Trim();
 		}
 
@@ -94,7 +94,7 @@ namespace AppKit
 					if (!NSApplication.SendAction(Front, name, null) && !(app.Delegate != null && NSApplication.SendAction(app.Delegate, name, null)))
 						throw new InvalidOperationException("no menu item sends " + name);
 					break;
-				case "set" when words.Length > 2:
+				case "set" when name != null:
 					var view = Find(name);
 					Enabled(view, name);
 					string value = rest(1);

@@ -21,7 +21,7 @@ namespace Watermark.Tests
         static string FindRoot(string dir) =>
             File.Exists(Path.Combine(dir, "stubs", "licence-server.py")) ? dir : FindRoot(Path.GetDirectoryName(dir.TrimEnd('/')));
 
-        static void Start()
+        static Host()
         {
             string portFile = Path.Combine(work, "port");
             licence = Process.Start(new ProcessStartInfo("python3") { ArgumentList = { Path.Combine(Root, "stubs", "licence-server.py"), portFile }, RedirectStandardOutput = true });
@@ -59,8 +59,6 @@ namespace Watermark.Tests
 
         public static string Run(params string[] lines)
         {
-            if (licence == null)
-                Start();
             var output = new StringWriter();
             TextReader stdin = Console.In;
             TextWriter stdout = Console.Out;

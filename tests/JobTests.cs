@@ -52,6 +52,21 @@ namespace Watermark.Tests
         }
 
         [Fact]
+        public void StartWithoutTheLicenceServerIsTheDemoVersion()
+        {
+            string url = Environment.GetEnvironmentVariable("WATERMARK_LICENSE_URL");
+            Environment.SetEnvironmentVariable("WATERMARK_LICENSE_URL", "http://127.0.0.1:9/license/check123.php");
+            try
+            {
+                Assert.StartsWith("window: 123Watermark [DEMO VERSION]", Host.Run());
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("WATERMARK_LICENSE_URL", url);
+            }
+        }
+
+        [Fact]
         public void NewAsksToSaveTheSessionThenEmptiesTheProject()
         {
             string file = Path.Combine(dir, "session");
@@ -163,11 +178,12 @@ namespace Watermark.Tests
         public void InsertMacroListsTheTagsAndShowsTheValue()
         {
             string output = Host.Run(WithPicture("click btnClearImage:", "save imgPreview " + Path.Combine(dir, "m0.png"), "click btnInsertMacro:", "show tbMacroses",
-                "select tbMacroses 4", "click btnInsert", "show tvText", "save imgPreview " + Path.Combine(dir, "m1.png")));
+                "select tbMacroses 0", "click btnInsert", "show tvText", "save imgPreview " + Path.Combine(dir, "m1.png")));
             Assert.Contains("window: Macros", output);
             Assert.Contains("tbMacroses row 40: Lens Specification", output);
             Assert.DoesNotContain("tbMacroses row 41", output);
-            Assert.Contains("tvText: $(TagArtist)", output);
+            Assert.Contains("tvText: $(TagFileName)", output);
+            Assert.False(File.ReadAllBytes(Path.Combine(dir, "m0.png")).SequenceEqual(File.ReadAllBytes(Path.Combine(dir, "m1.png"))));
         }
 
         [Fact]
@@ -183,17 +199,19 @@ namespace Watermark.Tests
         {
             string file = Path.Combine(dir, "profiles.123W");
             string output = Host.Run(WithPicture("click btnProfileAdd:", "select tvProfiles 1", "edit tvProfiles 1 1 Web", "edit tvProfiles 1 0 off",
-                "click btnProfileMoveUp:", "select tvProfiles 1", "click btnProfileCopy:", "select tvProfiles 2", "click btnProfileMoveDown:",
-                "click btnProfileRemove:", "Yes", "select tvProfiles 0", "show tvProfiles", "edit tvProfiles 0 0 on",
+                "click btnProfileMoveUp:", "select tvProfiles 1", "click btnProfileCopy:", "select tvProfiles 2", "edit tvProfiles 2 1 Copy",
+                "select tvProfiles 0", "click btnProfileMoveDown:", "show tvProfiles", "select tvProfiles 2", "click btnProfileRemove:", "Yes",
+                "select tvProfiles 1", "edit tvProfiles 1 0 on",
                 "click cbMaintainFolderStructure", "set tbFolder /tmp/out", "click rbOverwriteExistingFiles", "click cbRenameFileEnabled",
                 "set tbFilenamePrefix img_", "set tbCounterStart 10", "set tbCounterIncrement 2", "click cbSaveCounterPosition",
                 "click cbSaveAsOriginalFormat", "set cbOutputFormat PNG", "set tbOutputQuality 60", "click rbCustomDPI", "set tbCustomDPI 300",
                 "click cbPreserveImageMetadata", "click cbSaveImageAsGrayscale", "show imgPreview", "click cbResizeImagesEnabled",
                 "set tbResizeWidth 300", "set tbResizeHeight 300", "show imgPreview", "click cbPreserveAspectRatio", "show imgPreview",
                 "click rbResizeAfterWatermark", "click btnClearFolder:", "menu menuButtonFileSaveAs:", file));
-            Assert.Contains("tvProfiles row 0: [ ] | Web\ntvProfiles row 1: [x] | New Profile\ntvProfiles selected: 0", output);
+            Assert.Contains("tvProfiles row 0: [x] | New Profile\ntvProfiles row 1: [ ] | Web\ntvProfiles row 2: [x] | Copy\ntvProfiles selected: 1\n", output);
             Assert.Contains("imgPreview: 600x400\nimgPreview: 300x200\nimgPreview: 300x300\n", output);
-            var p = Project.Load(file).Profiles[0];
+            var p = Project.Load(file).Profiles[1];
+            Assert.Equal(("Web", true, 2), (p.Name, p.Enabled, Project.Load(file).Profiles.Count));
             Assert.Equal(("", false, false, true, "img_", 10, 2, false), (p.Folder, p.MaintainFolderStructure, p.SkipExistingFiles, p.RenameFileEnabled, p.RenamePrefix, p.CounterStart, p.CounterIncrement, p.SaveCounterPosition));
             Assert.Equal((false, "PNG", 60, true, 300, false, true), (p.SaveAsOriginalFormat, p.OutputFormat, p.OutputQuality, p.CustomDPI, p.DPI, p.PreserveImageMetadata, p.SaveAsGrayscale));
             Assert.Equal((true, 300, 300, false, false), (p.ResizeEnabled, p.Width, p.Height, p.PreserveAspectRatio, p.ResizeBeforeWatermark));
@@ -211,6 +229,21 @@ namespace Watermark.Tests
         }
 
         [Fact]
+        public void WatermarkWritesEveryImageThroughEveryEnabledProfile()
+        {
+            string folder = Path.Combine(dir, "batch"), first = Path.Combine(dir, "first"), second = Path.Combine(dir, "second");
+            Picture(Path.Combine(folder, "sub"), "inner.png");
+            Host.Opened();
+            string output = Host.Run(WithPicture("click btnAddFolder:", folder, "set tbFolder " + first, "click btnProfileAdd:", "select tvProfiles 1",
+                "set tbFolder " + second, "click btnWatermarkImages_Profiles:", "wait", "1", "No"));
+            Assert.Contains("window: Progress\n", output);
+            Assert.Contains("alert: 123Watermark | Watermarked is done! []\nalert: Purchase | Do you want to upgrade to the full version? [Yes|No]", output);
+            Assert.Equal("open: " + first + "\n", Host.Opened());
+            foreach (string written in new[] { first, second })
+                Assert.Equal(new[] { "photo.jpg", "sub/inner.png" }, Directory.GetFiles(written, "*", SearchOption.AllDirectories).Select(f => Path.GetRelativePath(written, f)).OrderBy(f => f));
+        }
+
+        [Fact]
         public void SavePreviewWritesAJpg()
         {
             string file = Path.Combine(dir, "preview");
@@ -223,7 +256,10 @@ namespace Watermark.Tests
         [Fact]
         public void TemplateReplacesTheEarlierTemplate()
         {
-            string output = Host.Run("click svTemplates 0", "show tbLayers", "show tvProfiles", "click svTemplates 0", "show tbLayers", "show tvProfiles");
+            string file = Path.Combine(dir, "template.123W");
+            string output = Host.Run("click svTemplates 0", "show tbLayers", "show tvProfiles", "click svTemplates 0", "show tbLayers", "show tvProfiles", "menu menuButtonFileSaveAs:", file);
+            var project = Project.Load(file);
+            Assert.Equal((false, true, false, true), (project.Layers[0].Template, project.Layers[1].Template, project.Profiles[0].Template, project.Profiles[1].Template));
             var parts = output.Split("tbLayers selected");
             Assert.Contains("tbLayers row 1:", parts[0]);
             Assert.DoesNotContain("tbLayers row 2:", output);
