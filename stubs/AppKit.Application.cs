@@ -94,7 +94,7 @@ namespace AppKit
 	public class NSWindow : NSObject
 	{
 		public string Title { get; set; }
-		public NSViewController ContentViewController { get; set; }
+		internal NSViewController ContentViewController;
 	}
 
 	public class NSViewController : NSObject

@@ -70,11 +70,11 @@ namespace AppKit
 
 		public CGRect Frame { get; set; }
 		public CALayer Layer { get; set; }
-		public bool WantsLayer { get; set; }
+		internal bool WantsLayer;
 		public string Identifier { get; set; }
 		public nint Tag { get; set; }
-		public NSView Superview { get; private set; }
-		public List<NSView> Subviews { get; } = new List<NSView>();
+		internal NSView Superview { get; private set; }
+		internal readonly List<NSView> Subviews = new List<NSView>();
 		internal NSWindow OwnerWindow;
 
 		public NSWindow Window => OwnerWindow ?? Superview?.Window;
@@ -223,7 +223,7 @@ namespace AppKit
 
 	public class NSProgressIndicator : NSView
 	{
-		public double MinValue { get; set; }
+		internal double MinValue;
 		public double MaxValue { get; set; } = 100;
 		public double DoubleValue { get; set; }
 	}
@@ -292,7 +292,7 @@ namespace AppKit
 	public class NSTableColumn : NSObject
 	{
 		public string Title { get; set; } = "";
-		public string Identifier { get; set; }
+		internal string Identifier;
 	}
 
 	public class NSTableViewDataSource : NSObject
@@ -322,9 +322,9 @@ namespace AppKit
 		public NSTableViewDataSource DataSource { get; set; }
 		public NSTableViewDelegate Delegate { get; set; }
 		public event EventHandler DoubleClick;
-		public bool AllowsMultipleSelection { get; set; } = true;
-		public nint EditedColumn { get; private set; } = -1;
-		public nint EditedRow { get; private set; } = -1;
+		internal bool AllowsMultipleSelection = true;
+		internal nint EditedColumn = -1;
+		internal nint EditedRow = -1;
 
 		internal int RowCount => DataSource == null ? 0 : (int)DataSource.GetRowCount(this);
 
