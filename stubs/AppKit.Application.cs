@@ -22,7 +22,6 @@ namespace AppKit
 		public static NSApplication SharedApplication { get; private set; }
 		public NSApplicationDelegate Delegate { get; set; }
 		internal readonly List<NSWindow> Windows = new List<NSWindow>();
-		internal NSStoryboard MainStoryboard;
 
 		internal NSWindow FrontWindow => Windows.LastOrDefault();
 
@@ -39,10 +38,10 @@ namespace AppKit
 				Init();
 			MainLoop.Start();
 			var app = SharedApplication;
-			app.MainStoryboard = new NSStoryboard(Path.Combine(AppContext.BaseDirectory, "Main.storyboard"));
-			app.Delegate = app.MainStoryboard.CreateApplicationDelegate();
-			var controller = app.MainStoryboard.InstantiateInitialController();
-			app.Show(controller, app.MainStoryboard.InitialWindowTitle);
+			var storyboard = new NSStoryboard(Path.Combine(AppContext.BaseDirectory, "Main.storyboard"));
+			app.Delegate = storyboard.CreateApplicationDelegate();
+			var controller = storyboard.InstantiateInitialController();
+			app.Show(controller, storyboard.InitialWindowTitle);
 			app.Delegate?.DidFinishLaunching(new NSNotification(app));
 			Console.WriteLine("window: " + app.FrontWindow.Title);
 			new Host(app).Run(Console.In);

@@ -316,8 +316,7 @@ namespace AppKit
 	public class NSTableView : NSControl
 	{
 		internal readonly List<NSTableColumn> Columns = new List<NSTableColumn>();
-		readonly List<int> selection = new List<int>();   // in the order the rows were selected
-		int lastSelected = -1;
+		readonly List<int> selection = new List<int>();   // in the order the rows were selected, the last one last
 
 		public NSTableViewDataSource DataSource { get; set; }
 		public NSTableViewDelegate Delegate { get; set; }
@@ -332,8 +331,6 @@ namespace AppKit
 		public void ReloadData()
 		{
 			selection.RemoveAll(r => r >= RowCount);
-			if (!selection.Contains(lastSelected))
-				lastSelected = selection.Count > 0 ? selection[selection.Count - 1] : -1;
 		}
 
 		public void SelectRow(nint row, bool byExtendingSelection)
@@ -342,12 +339,11 @@ namespace AppKit
 				return;
 			if (!byExtendingSelection || !AllowsMultipleSelection)
 				selection.Clear();
-			if (!selection.Contains((int)row))
-				selection.Add((int)row);
-			lastSelected = (int)row;
+			selection.Remove((int)row);
+			selection.Add((int)row);
 		}
 
-		public nint SelectedRow => lastSelected;
+		public nint SelectedRow => selection.Count > 0 ? selection[selection.Count - 1] : -1;
 		public nint SelectedRowCount => selection.Count;
 		public NSIndexSet SelectedRows => new NSIndexSet(selection);
 

@@ -19,6 +19,13 @@ namespace Watermark
         private static readonly int[] Column = { 1, 0, 1, 2, 0, 2, 0, 1, 2 };
         private static readonly int[] Row = { 1, 0, 0, 0, 1, 1, 2, 2, 2 };
 
+        // the colour matrix that turns a picture gray (also for a profile's SaveAsGrayscale)
+        internal static readonly float[] Grayscale = {
+            0.299f, 0.587f, 0.114f, 0, 0,
+            0.299f, 0.587f, 0.114f, 0, 0,
+            0.299f, 0.587f, 0.114f, 0, 0,
+            0, 0, 0, 1, 0 };
+
         private static readonly SKSamplingOptions Sampling = new SKSamplingOptions(SKFilterMode.Linear, SKMipmapMode.Linear);
 
         private string FileName;
@@ -234,11 +241,7 @@ namespace Watermark
                 using (SKPaint paint = new SKPaint())
                 {
                     if (layer.ImageGrayscale)
-                        paint.ColorFilter = SKColorFilter.CreateColorMatrix(new float[] {
-                            0.299f, 0.587f, 0.114f, 0, 0,
-                            0.299f, 0.587f, 0.114f, 0, 0,
-                            0.299f, 0.587f, 0.114f, 0, 0,
-                            0, 0, 0, 1, 0 });
+                        paint.ColorFilter = SKColorFilter.CreateColorMatrix(Grayscale);
                     if (layer.ImageEmboss)
                     {
                         float s = 1 + layer.ImageEmbossAdj / 10f;

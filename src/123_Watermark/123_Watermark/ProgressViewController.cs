@@ -172,9 +172,8 @@ namespace Watermark
             if (Grayscale)
             {
                 var gray = new SKBitmap(bitmap.Info);
-                float[] luma = { 0.299f, 0.587f, 0.114f, 0, 0 };
                 using (var canvas = new SKCanvas(gray))
-                using (var paint = new SKPaint { ColorFilter = SKColorFilter.CreateColorMatrix(luma.Concat(luma).Concat(luma).Concat(new float[] { 0, 0, 0, 1, 0 }).ToArray()) })
+                using (var paint = new SKPaint { ColorFilter = SKColorFilter.CreateColorMatrix(ImageProcessor.Grayscale) })
                     canvas.DrawBitmap(bitmap, 0, 0, paint);
                 bitmap.Dispose();
                 bitmap = gray;
