@@ -108,15 +108,20 @@ namespace Watermark.Tests
         {
             string a = Picture(dir, "a.jpg", 300, 200), b = Picture(dir, "b.png", 200, 100);
             string folder = Path.Combine(dir, "folder");
-            Picture(folder, "c.jpg");
+            string single = Path.Combine(dir, "single");
+            Picture(Path.Combine(folder, "sub"), "c.jpg");
             Picture(Path.Combine(folder, "sub"), "d.png");
             File.WriteAllText(Path.Combine(folder, "notes.txt"), "not a picture");
-            string output = Host.Run("click btnAddImage:", a + ";" + b, "click btnAddFolder:", folder, "show tbImages",
-                "select tbImages 1", "show imgPreview", "select tbImages 0 2", "click btnRemoveSelected:", "Yes", "show tbImages",
+            Picture(single, "e.jpg", 100, 50);
+            File.WriteAllText(Path.Combine(single, ".DS_Store"), "not a picture");
+            string output = Host.Run("click btnAddImage:", a + ";" + b, "click btnAddFolder:", folder, "click btnAddFolder:", single, "show tbImages",
+                "select tbImages 3", "show imgPreview", "select tbImages 2", "show imgPreview", "select tbImages 1", "show imgPreview",
+                "select tbImages 0 2 3", "click btnRemoveSelected:", "Yes", "show tbImages",
                 "click btnRemoveAll:", "No", "show tbImages", "click btnRemoveAll:", "Yes", "show tbImages");
             var lines = output.Split('\n');
             Assert.EndsWith("| 2", lines.First(l => l.StartsWith("tbImages row 2: " + folder)));
-            Assert.Contains("imgPreview: 200x100", output);
+            Assert.Contains("imgPreview: 100x50\nimgPreview: 800x533\nimgPreview: 200x100", output);
+            Assert.DoesNotContain("error:", output);
             Assert.Equal(2, lines.Count(l => l.StartsWith("tbImages row 0: " + b)));
             Assert.Equal(3, lines.Count(l => l.StartsWith("tbImages row 0: ")));
             Assert.Equal("tbImages selected: ", lines.Last(l => l.StartsWith("tbImages")));

@@ -640,14 +640,14 @@ namespace Watermark
             {
                 int selectedRow = (int)tbImages.SelectedRow;
                 string FilePath = "";
-                if (TheProject.Images[selectedRow].ItemsCount == 1)
+                if (File.Exists(TheProject.Images[selectedRow].Location))
                 {
                     FilePath = TheProject.Images[selectedRow].Location;
                 }
                 else
                 {
                     string[] files = Directory.GetFiles(TheProject.Images[selectedRow].Location);
-                    FilePath = (files.Length > 0) ? files[0] : "";
+                    FilePath = Array.Find(files, ProgressViewController.IsImage) ?? "";
                 }
 
                 if (FilePath != "") imgPreview.Image = new NSImage(FilePath);
