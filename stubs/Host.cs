@@ -143,6 +143,8 @@ namespace AppKit
 					switch (edited.Delegate.GetViewForItem(edited, edited.Columns[editColumn], editRow))
 					{
 						case NSTextField cell:
+							edited.SelectRow(editRow, false);
+							edited.SendAction();
 							cell.EndEditing(rest(3));
 							break;
 						case NSButton check:
