@@ -236,11 +236,13 @@ namespace Watermark.Tests
         [Fact]
         public void WatermarkWritesEveryImageThroughEveryEnabledProfile()
         {
-            string folder = Path.Combine(dir, "batch"), first = Path.Combine(dir, "first"), second = Path.Combine(dir, "second");
+            string folder = Path.Combine(dir, "batch"), first = Path.Combine(dir, "first"), second = Path.Combine(dir, "second"), third = Path.Combine(dir, "third");
             Picture(Path.Combine(folder, "sub"), "inner.png");
             Host.Opened();
             string output = Host.Run(WithPicture("click btnAddFolder:", folder, "set tbFolder " + first, "click btnProfileAdd:", "select tvProfiles 1",
-                "set tbFolder " + second, "click btnWatermarkImages_Profiles:", "wait", "1", "No"));
+                "set tbFolder " + second, "click btnProfileAdd:", "select tvProfiles 2", "set tbFolder " + third, "select tvProfiles 0", "edit tvProfiles 2 0 off",
+                "click btnWatermarkImages_Profiles:", "wait", "1", "No"));
+            Assert.False(Directory.Exists(third));
             Assert.Contains("window: Progress\n", output);
             Assert.Contains("alert: 123Watermark | Watermarked is done! []\nalert: Purchase | Do you want to upgrade to the full version? [Yes|No]", output);
             Assert.Equal("open: " + first + "\n", Host.Opened());

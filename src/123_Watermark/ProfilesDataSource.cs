@@ -37,9 +37,9 @@ namespace Watermark
 			rootView.TheProject.Profiles [rootView.currentProfileIndex].Name = Name;
 		}
 
-		public void EnableUpdated(bool Enabled)
+		public void EnableUpdated(int Row, bool Enabled)
 		{
-			rootView.TheProject.Profiles [rootView.currentProfileIndex].Enabled = Enabled;
+			rootView.TheProject.Profiles [Row].Enabled = Enabled;
 		}
     }
 }

@@ -57,7 +57,7 @@ namespace Watermark
 			var view = sender as NSButton;
 			if (view != null)
 			{
-				DataSource.EnableUpdated (view.State == NSCellStateValue.On);
+				DataSource.EnableUpdated ((int)view.Tag, view.State == NSCellStateValue.On);
 			}
 		}
 
