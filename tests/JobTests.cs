@@ -130,7 +130,7 @@ namespace Watermark.Tests
         [Fact]
         public void LayersAreAddedCopiedMovedRenamedAndRemoved()
         {
-            string output = Host.Run("click btnAddLayer:", "select tbLayers 0", "click btnCopyLayer:", "select tbLayers 2", "edit tbLayers 2 1 Copy",
+            string output = Host.Run("click btnAddLayer:", "select tbLayers 0", "click btnCopyLayer:", "edit tbLayers 2 1 Copy",
                 "click btnMoveLayerUp:", "show tbLayers", "select tbLayers 0", "click btnMoveLayerDown:", "select tbLayers 1", "show lblLayer",
                 "click btnRemoveLayer:", "Yes", "show tbLayers", "click btnRemoveLayer:", "Yes", "click btnRemoveLayer:", "Yes", "click btnRemoveLayer:");
             Assert.Contains("tbLayers row 0:  | New Layer\ntbLayers row 1:  | Copy\ntbLayers row 2:  | New layer 2\n", output);
@@ -203,8 +203,8 @@ namespace Watermark.Tests
         public void ProfilesAreEditedAndSaved()
         {
             string file = Path.Combine(dir, "profiles.123W");
-            string output = Host.Run(WithPicture("click btnProfileAdd:", "select tvProfiles 1", "edit tvProfiles 1 1 Web", "edit tvProfiles 1 0 off",
-                "click btnProfileMoveUp:", "select tvProfiles 1", "click btnProfileCopy:", "select tvProfiles 2", "edit tvProfiles 2 1 Copy",
+            string output = Host.Run(WithPicture("click btnProfileAdd:", "edit tvProfiles 1 1 Web", "edit tvProfiles 1 0 off",
+                "click btnProfileMoveUp:", "select tvProfiles 1", "click btnProfileCopy:", "edit tvProfiles 2 1 Copy",
                 "select tvProfiles 0", "click btnProfileMoveDown:", "show tvProfiles", "select tvProfiles 2", "click btnProfileRemove:", "Yes",
                 "select tvProfiles 1", "edit tvProfiles 1 0 on",
                 "click cbMaintainFolderStructure", "set tbFolder /tmp/out", "click rbOverwriteExistingFiles", "click cbRenameFileEnabled",
