@@ -81,10 +81,13 @@ namespace Watermark.Tests
         {
             var project = new Project();
             project.Images.Add(new ImageInfo { Location = Picture(dir, "open.jpg"), ItemsCount = 1 });
+            project.Images.Add(new ImageInfo { Location = Path.Combine(dir, "moved.jpg"), ItemsCount = 1 });
             project.Layers.Add(new Layer { Name = "Signature", Text = "Me" });
             project.Profiles.Add(new Profile { Name = "Web", Enabled = false });
             project.Save(Path.Combine(dir, "open.123W"));
-            string output = Host.Run("menu menuButtonFileOpen:", Path.Combine(dir, "open.123W"), "show tbImages", "show tbLayers", "show tvProfiles", "show tvText", "show imgPreview");
+            string output = Host.Run("menu menuButtonFileOpen:", Path.Combine(dir, "open.123W"), "show tbImages", "show tbLayers", "show tvProfiles", "show tvText", "show imgPreview", "select tbImages 1", "show lblImagePath");
+            Assert.DoesNotContain("error:", output);
+            Assert.Contains("lblImagePath: \n", output);
             Assert.Contains("tbImages row 0: " + Path.Combine(dir, "open.jpg"), output);
             Assert.Contains("tbLayers row 0:  | Signature", output);
             Assert.Contains("tvProfiles row 0: [ ] | Web", output);

@@ -644,7 +644,7 @@ namespace Watermark
                 {
                     FilePath = TheProject.Images[selectedRow].Location;
                 }
-                else
+                else if (Directory.Exists(TheProject.Images[selectedRow].Location))
                 {
                     string[] files = Directory.GetFiles(TheProject.Images[selectedRow].Location);
                     FilePath = Array.Find(files, ProgressViewController.IsImage) ?? "";
