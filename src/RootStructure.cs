@@ -164,18 +164,18 @@ namespace Watermark
 		public LayersDataSource(List<Layer> Layers, ViewController view)
 		{
 			rootView = view;
-			foreach (Layer  image in Layers)
+			foreach (Layer  layer in Layers)
 			{
-				this.Layers.Add(image);
+				this.Layers.Add(layer);
 			}
 		}
 
 		public void Update(List<Layer> Layers)
 		{
 			this.Layers.Clear();
-			foreach (Layer image in Layers)
+			foreach (Layer layer in Layers)
 			{
-				this.Layers.Add(image);
+				this.Layers.Add(layer);
 			}
 		}
 

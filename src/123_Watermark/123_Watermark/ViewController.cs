@@ -1334,7 +1334,7 @@ namespace Watermark
 
 
 
-            bool ftest = TheProfile.SaveToFileTabEnabled;
+            bool saveToFileEnabled = TheProfile.SaveToFileTabEnabled;
 
             cbSaveToFilesEnabled.State = (TheProfile.SaveToFileTabEnabled) ? NSCellStateValue.On : NSCellStateValue.Off;
             cbMaintainFolderStructure.State = (TheProfile.MaintainFolderStructure) ? NSCellStateValue.On : NSCellStateValue.Off;
@@ -1342,7 +1342,7 @@ namespace Watermark
             rbSkipExistingFiles.State = TheProfile.SkipExistingFiles ? NSCellStateValue.On : NSCellStateValue.Off;
             rbOverwriteExistingFiles.State = !TheProfile.SkipExistingFiles ? NSCellStateValue.On : NSCellStateValue.Off;
 
-            bool ftest1 = TheProfile.RenameFileEnabled;
+            bool renameFileEnabled = TheProfile.RenameFileEnabled;
 
             cbRenameFileEnabled.State = TheProfile.RenameFileEnabled ? NSCellStateValue.On : NSCellStateValue.Off;
             tbFilenamePrefix.StringValue = TheProfile.RenamePrefix;
@@ -1352,26 +1352,26 @@ namespace Watermark
             stepperCounterIncrement.IntValue = TheProfile.CounterIncrement;
             cbSaveCounterPosition.State = TheProfile.SaveCounterPosition ? NSCellStateValue.On : NSCellStateValue.Off;
 
-            cbMaintainFolderStructure.Enabled = ftest;
-            tbFolder.Enabled = ftest;
-            rbSkipExistingFiles.Enabled = ftest;
-            rbOverwriteExistingFiles.Enabled = ftest;
-            cbRenameFileEnabled.Enabled = ftest;
-            tbFilenamePrefix.Enabled = ftest;
-            tbCounterStart.Enabled = ftest;
-            stepperCounterStart.Enabled = ftest;
-            tbCounterIncrement.Enabled = ftest;
-            stepperCounterIncrement.Enabled = ftest;
-            cbSaveCounterPosition.Enabled = ftest;
-            cbRenameFileEnabled.Enabled = ftest;
-            if (ftest)
+            cbMaintainFolderStructure.Enabled = saveToFileEnabled;
+            tbFolder.Enabled = saveToFileEnabled;
+            rbSkipExistingFiles.Enabled = saveToFileEnabled;
+            rbOverwriteExistingFiles.Enabled = saveToFileEnabled;
+            cbRenameFileEnabled.Enabled = saveToFileEnabled;
+            tbFilenamePrefix.Enabled = saveToFileEnabled;
+            tbCounterStart.Enabled = saveToFileEnabled;
+            stepperCounterStart.Enabled = saveToFileEnabled;
+            tbCounterIncrement.Enabled = saveToFileEnabled;
+            stepperCounterIncrement.Enabled = saveToFileEnabled;
+            cbSaveCounterPosition.Enabled = saveToFileEnabled;
+            cbRenameFileEnabled.Enabled = saveToFileEnabled;
+            if (saveToFileEnabled)
             {
-                tbFilenamePrefix.Enabled = ftest1;
-                tbCounterStart.Enabled = ftest1;
-                stepperCounterStart.Enabled = ftest1;
-                tbCounterIncrement.Enabled = ftest1;
-                stepperCounterIncrement.Enabled = ftest1;
-                cbSaveCounterPosition.Enabled = ftest1;
+                tbFilenamePrefix.Enabled = renameFileEnabled;
+                tbCounterStart.Enabled = renameFileEnabled;
+                stepperCounterStart.Enabled = renameFileEnabled;
+                tbCounterIncrement.Enabled = renameFileEnabled;
+                stepperCounterIncrement.Enabled = renameFileEnabled;
+                cbSaveCounterPosition.Enabled = renameFileEnabled;
             }
 
 
@@ -1447,14 +1447,14 @@ namespace Watermark
         private void CbRenameFileEnabled_Activated(object sender, EventArgs e)
         {
             TheProject.Profiles[currentProfileIndex].RenameFileEnabled = cbRenameFileEnabled.State == NSCellStateValue.On;
-            bool  ftest = cbRenameFileEnabled.State == NSCellStateValue.On;
+            bool  renameFileEnabled = cbRenameFileEnabled.State == NSCellStateValue.On;
 
-            tbFilenamePrefix.Enabled = ftest;
-            tbCounterStart.Enabled = ftest;
-            stepperCounterStart.Enabled = ftest;
-            tbCounterIncrement.Enabled = ftest;
-            stepperCounterIncrement.Enabled = ftest;
-            cbSaveCounterPosition.Enabled = ftest;
+            tbFilenamePrefix.Enabled = renameFileEnabled;
+            tbCounterStart.Enabled = renameFileEnabled;
+            stepperCounterStart.Enabled = renameFileEnabled;
+            tbCounterIncrement.Enabled = renameFileEnabled;
+            stepperCounterIncrement.Enabled = renameFileEnabled;
+            cbSaveCounterPosition.Enabled = renameFileEnabled;
 
         }
 
@@ -1484,34 +1484,34 @@ namespace Watermark
 
         private void CbSaveToFilesEnabled_Activated(object sender, EventArgs e)
         {
-            bool ftest = cbSaveToFilesEnabled.State == NSCellStateValue.On;
+            bool saveToFileEnabled = cbSaveToFilesEnabled.State == NSCellStateValue.On;
 
             TheProject.Profiles[currentProfileIndex].SaveToFileTabEnabled = cbSaveToFilesEnabled.State == NSCellStateValue.On;
 
-            cbMaintainFolderStructure.Enabled = ftest;
-            tbFolder.Enabled = ftest;
-            rbSkipExistingFiles.Enabled = ftest;
-            rbOverwriteExistingFiles.Enabled = ftest;
-            cbRenameFileEnabled.Enabled = ftest;
-            tbFilenamePrefix.Enabled = ftest;
-            tbCounterStart.Enabled = ftest;
-            stepperCounterStart.Enabled = ftest;
-            tbCounterIncrement.Enabled = ftest;
-            stepperCounterIncrement.Enabled = ftest;
-            cbSaveCounterPosition.Enabled = ftest;
-            cbRenameFileEnabled.Enabled = ftest;
+            cbMaintainFolderStructure.Enabled = saveToFileEnabled;
+            tbFolder.Enabled = saveToFileEnabled;
+            rbSkipExistingFiles.Enabled = saveToFileEnabled;
+            rbOverwriteExistingFiles.Enabled = saveToFileEnabled;
+            cbRenameFileEnabled.Enabled = saveToFileEnabled;
+            tbFilenamePrefix.Enabled = saveToFileEnabled;
+            tbCounterStart.Enabled = saveToFileEnabled;
+            stepperCounterStart.Enabled = saveToFileEnabled;
+            tbCounterIncrement.Enabled = saveToFileEnabled;
+            stepperCounterIncrement.Enabled = saveToFileEnabled;
+            cbSaveCounterPosition.Enabled = saveToFileEnabled;
+            cbRenameFileEnabled.Enabled = saveToFileEnabled;
 
-            bool ftest1 = cbRenameFileEnabled.State == NSCellStateValue.On;
+            bool renameFileEnabled = cbRenameFileEnabled.State == NSCellStateValue.On;
 
             // change enable for 'rename'
-            if (ftest)
+            if (saveToFileEnabled)
             {
-                tbFilenamePrefix.Enabled = ftest1;
-                tbCounterStart.Enabled = ftest1;
-                stepperCounterStart.Enabled = ftest1;
-                tbCounterIncrement.Enabled = ftest1;
-                stepperCounterIncrement.Enabled = ftest1;
-                cbSaveCounterPosition.Enabled = ftest1;
+                tbFilenamePrefix.Enabled = renameFileEnabled;
+                tbCounterStart.Enabled = renameFileEnabled;
+                stepperCounterStart.Enabled = renameFileEnabled;
+                tbCounterIncrement.Enabled = renameFileEnabled;
+                stepperCounterIncrement.Enabled = renameFileEnabled;
+                cbSaveCounterPosition.Enabled = renameFileEnabled;
             }
 
         }
@@ -1634,14 +1634,14 @@ namespace Watermark
 
         private void CbResizeImagesEnabled_Activated(object sender, EventArgs e)
         {
-            bool ftest = cbResizeImagesEnabled.State == NSCellStateValue.On;
-            tbResizeWidth.Enabled = ftest;
-            stepperResizeWidth.Enabled = ftest;
-            tbResizeHeight.Enabled = ftest;
-            stepperResizeHeight.Enabled = ftest;
-            cbPreserveAspectRatio.Enabled = ftest;
-            rbResizeBeforeWatermark.Enabled = ftest;
-            rbResizeAfterWatermark.Enabled = ftest;
+            bool resizeEnabled = cbResizeImagesEnabled.State == NSCellStateValue.On;
+            tbResizeWidth.Enabled = resizeEnabled;
+            stepperResizeWidth.Enabled = resizeEnabled;
+            tbResizeHeight.Enabled = resizeEnabled;
+            stepperResizeHeight.Enabled = resizeEnabled;
+            cbPreserveAspectRatio.Enabled = resizeEnabled;
+            rbResizeBeforeWatermark.Enabled = resizeEnabled;
+            rbResizeAfterWatermark.Enabled = resizeEnabled;
             TheProject.Profiles[currentProfileIndex].ResizeEnabled = cbResizeImagesEnabled.State == NSCellStateValue.On;
             ApplyLayersToPreview();
         }
