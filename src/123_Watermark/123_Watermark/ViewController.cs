@@ -481,7 +481,7 @@ namespace Watermark
             openDialog.AllowsMultipleSelection = false;
             openDialog.AllowedFileTypes = new string[] { "123W" };
 
-            if (openDialog.RunModal() == 1)
+            if (openDialog.RunModal() == (int)NSPanelButtonType.Ok)
             {
                 TheProject = Project.Load(openDialog.Filename);
                 InitControls();
@@ -1699,7 +1699,7 @@ namespace Watermark
             var openDialog = NSOpenPanel.OpenPanel;
             openDialog.CanChooseFiles = false;
             openDialog.CanChooseDirectories = true;
-            if (openDialog.RunModal() == 1)
+            if (openDialog.RunModal() == (int)NSPanelButtonType.Ok)
             {
                 tbFolder.StringValue = openDialog.Directory;
                 TheProject.Profiles[currentProfileIndex].Folder = tbFolder.StringValue;
@@ -1713,7 +1713,7 @@ namespace Watermark
             openDialog.CanChooseDirectories = false;
             openDialog.AllowsMultipleSelection = false;
 
-            if (openDialog.RunModal() == 1)
+            if (openDialog.RunModal() == (int)NSPanelButtonType.Ok)
             {
                 TheProject.Layers[currentLayerIndex].ImageFileName = openDialog.Filename;
 
@@ -1728,7 +1728,7 @@ namespace Watermark
             var saveDialog = NSSavePanel.SavePanel;
             saveDialog.AllowedFileTypes = new string[] { "jpg" };
 
-            if (saveDialog.RunModal() == 1)
+            if (saveDialog.RunModal() == (int)NSPanelButtonType.Ok)
             {
                 if (saveDialog.Filename != null)
                 {
@@ -1800,7 +1800,7 @@ namespace Watermark
             openDialog.CanChooseDirectories = false;
             openDialog.AllowsMultipleSelection = true;
 
-            if (openDialog.RunModal() == 1)
+            if (openDialog.RunModal() == (int)NSPanelButtonType.Ok)
             {
                 foreach (var file_name in openDialog.Filenames)
                 {
@@ -2001,7 +2001,7 @@ namespace Watermark
             openDialog.CanChooseFiles = false;
             openDialog.CanChooseDirectories = true;
 
-            if (openDialog.RunModal() == 1)
+            if (openDialog.RunModal() == (int)NSPanelButtonType.Ok)
             {
                 int nfiles = 0;
                 var info = new DirectoryInfo(openDialog.Directory);
