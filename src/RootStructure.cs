@@ -131,8 +131,7 @@ namespace Watermark
 
 		static public float[] NSColorToColor(NSColor Color)
 		{
-			float[] colorSTC = { (float)Color.RedComponent, (float)Color.GreenComponent, (float)Color.BlueComponent, (float)Color.AlphaComponent };
-			return colorSTC;
+			return new float[] { (float)Color.RedComponent, (float)Color.GreenComponent, (float)Color.BlueComponent, (float)Color.AlphaComponent };
 		}
 
 		static public NSColor ColorToNSColor(float[] Color)

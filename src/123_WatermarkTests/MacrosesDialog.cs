@@ -68,8 +68,7 @@ namespace Watermark
 				return;
 
 			var dict = MacrosesDataSource.GetSupportedMetadataTags ();
-			var len = dict.Keys.Count;
-			var keys = new string[len];
+			var keys = new string[dict.Keys.Count];
 			dict.Keys.CopyTo (keys, 0);
 
 

@@ -25,8 +25,6 @@ namespace Watermark
 			NSTextField view = new NSTextField();
 			if (tableColumn.Title == "Profiles")
 			{
-			
-				view = new NSTextField ();
 				view.Identifier = CellIdentifier;
 				view.BackgroundColor = NSColor.Clear;
 				view.Bordered = false;
