@@ -279,8 +279,8 @@ namespace Watermark
             {
                 Templates = new List<Template>();
 
-                var TempFiles = System.IO.Directory.GetFiles(AppPath + "/templates", "*.123W");
-                foreach (string filename in TempFiles)
+                var TemplateFiles = System.IO.Directory.GetFiles(AppPath + "/templates", "*.123W");
+                foreach (string filename in TemplateFiles)
                 {
                     Templates.Add(new Template(filename.Replace(".123W", ".jpg"), filename));
                 }
