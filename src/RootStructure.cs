@@ -44,7 +44,7 @@ namespace Watermark
 
 			try
 			{
-				StreamWriter myWriter = new StreamWriter(FName);
+				using StreamWriter myWriter = new StreamWriter(FName);
 				serializer.Serialize(myWriter, this);
 				myWriter.Close();
 				return true;
@@ -62,8 +62,8 @@ namespace Watermark
 			XmlSerializer serializer = new XmlSerializer(typeof(Project));
 			try
 			{
-				StreamReader myReader = new StreamReader(FName);
-				XmlReader myXmlReader = XmlReader.Create(myReader, new XmlReaderSettings { XmlResolver = null });
+				using StreamReader myReader = new StreamReader(FName);
+				using XmlReader myXmlReader = XmlReader.Create(myReader, new XmlReaderSettings { XmlResolver = null });
 				Project obj = (Project)serializer.Deserialize(myXmlReader);
 				myReader.Close();
 				obj.FileName = FName;
@@ -73,7 +73,8 @@ namespace Watermark
 			{
 				Console.WriteLine(e.Message);
 				Project p = new Project();
-				p.Save(FName);
+				if (!File.Exists(FName))
+					p.Save(FName);
 				return p;
 			}
 		}

@@ -85,7 +85,11 @@ namespace Watermark.Tests
             project.Layers.Add(new Layer { Name = "Signature", Text = "Me" });
             project.Profiles.Add(new Profile { Name = "Web", Enabled = false });
             project.Save(Path.Combine(dir, "open.123W"));
-            string output = Host.Run("menu menuButtonFileOpen:", Path.Combine(dir, "open.123W"), "show tbImages", "show tbLayers", "show tvProfiles", "show tvText", "show imgPreview", "select tbImages 1", "show lblImagePath");
+            string broken = Path.Combine(dir, "broken.123W");
+            File.WriteAllText(broken, "<Project><Layers>");
+            string output = Host.Run("menu menuButtonFileOpen:", Path.Combine(dir, "open.123W"), "show tbImages", "show tbLayers", "show tvProfiles", "show tvText", "show imgPreview", "select tbImages 1", "show lblImagePath",
+                "menu menuButtonFileOpen:", broken);
+            Assert.Equal("<Project><Layers>", File.ReadAllText(broken));
             Assert.DoesNotContain("error:", output);
             Assert.Contains("lblImagePath: \n", output);
             Assert.Contains("tbImages row 0: " + Path.Combine(dir, "open.jpg"), output);
