@@ -72,6 +72,7 @@ namespace Watermark
 			catch (Exception e)
 			{
 				Console.WriteLine(e.Message);
+				ViewController.Dialog(FName + ": " + e.Message, "Open project", "Ok", "");
 				Project p = new Project();
 				if (!File.Exists(FName))
 					p.Save(FName);

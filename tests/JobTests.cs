@@ -88,7 +88,8 @@ namespace Watermark.Tests
             string broken = Path.Combine(dir, "broken.123W");
             File.WriteAllText(broken, "<Project><Layers>");
             string output = Host.Run("menu menuButtonFileOpen:", Path.Combine(dir, "open.123W"), "show tbImages", "show tbLayers", "show tvProfiles", "show tvText", "show imgPreview", "select tbImages 1", "show lblImagePath",
-                "menu menuButtonFileOpen:", broken);
+                "menu menuButtonFileOpen:", broken, "Ok");
+            Assert.Contains("alert: Open project | " + broken + ": There is an error in XML document", output);
             Assert.Equal("<Project><Layers>", File.ReadAllText(broken));
             Assert.DoesNotContain("error:", output);
             Assert.Contains("lblImagePath: \n", output);

@@ -104,6 +104,19 @@ namespace Watermark.Tests
         }
 
         [Fact]
+        public void APictureThatFailsIsReportedNotDone()
+        {
+            string root = Pictures("failed");
+            File.WriteAllText(root + "/src/bad.jpg", "not a picture");
+            string output = Host.Run("click btnAddImage:", root + "/src/a.jpg;" + root + "/src/bad.jpg", "set tbFolder " + root + "/out",
+                "click btnWatermarkImages_Preview:", "wait", "Ok", "No");
+
+            Assert.True(File.Exists(root + "/out/a.jpg"), output);
+            Assert.Contains("alert: Not watermarked | " + root + "/src/bad.jpg: ", output);
+            Assert.DoesNotContain("Watermarked is done!", output);
+        }
+
+        [Fact]
         public void DisabledProfileWritesNothing()
         {
             string root = Pictures("disabled");

@@ -83,6 +83,7 @@ namespace Watermark
                     files.Add((info.Location, Path.GetDirectoryName(info.Location)));
             }
             var profiles = TheProject.Profiles.Where(p => p.Enabled && p.SaveToFileTabEnabled).ToList();
+            var failures = new List<string>();
 
             InvokeOnMainThread(() => indicatorProgress.MaxValue = files.Count);
             int n = 0;
@@ -99,6 +100,7 @@ namespace Watermark
                     catch (Exception ex)
                     {
                         Console.WriteLine(ex.Message);
+                        failures.Add(fileName + ": " + ex.Message);
                     }
                 }
                 int done = n + 1;
@@ -113,9 +115,11 @@ namespace Watermark
                     layer.TextCounterStart += n * layer.TextCounterIncrement;
 
                 TargetPath = profiles.FirstOrDefault()?.Folder;
-                if (!canceled && TargetPath != null)
+                if (!canceled && TargetPath != null && failures.Count == 0)
                     DialogAccepted?.Invoke(this, EventArgs.Empty);
                 CloseDialog();
+                if (failures.Count > 0)
+                    ViewController.Dialog(string.Join("\n", failures), "Not watermarked", "Ok", "");
                 if (AppDomain.CurrentDomain.GetData("IsDemoVersion") is true)
                     RegisterViewController.OfferFullVersion();
             });

@@ -441,7 +441,7 @@ namespace Watermark
 
         public override void ViewWillDisappear()
         {
-            base.ViewDidDisappear();
+            base.ViewWillDisappear();
             App.RootView = null;
         }
 
