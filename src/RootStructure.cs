@@ -52,6 +52,7 @@ namespace Watermark
 			catch (Exception e)
 			{
 				Console.WriteLine(e.Message);
+				ViewController.Dialog(FName + ": " + e.Message, "Save project", "Ok", "");
 				return false;
 			}
 		}

@@ -104,7 +104,9 @@ namespace Watermark.Tests
         public void SaveAndSaveAsWriteTheProject()
         {
             string first = Path.Combine(dir, "first.123W"), second = Path.Combine(dir, "second.123W");
-            Host.Run("edit tbLayers 0 1 Logo", "menu menuButtonFileSave:", first, "set tvText Hi", "menu menuButtonFileSave:", "menu menuButtonFileSaveAs:", second);
+            string output = Host.Run("edit tbLayers 0 1 Logo", "menu menuButtonFileSave:", first, "set tvText Hi", "menu menuButtonFileSave:", "menu menuButtonFileSaveAs:", second,
+                "menu menuButtonFileSaveAs:", Path.Combine(dir, "gone", "third"), "Ok");
+            Assert.Contains("alert: Save project | " + Path.Combine(dir, "gone", "third.123W") + ": Could not find", output);
             Assert.Equal("Logo", Project.Load(first).Layers[0].Name);
             Assert.Equal("Hi", Project.Load(first).Layers[0].Text);
             Assert.StartsWith("<?xml", File.ReadAllText(second));
