@@ -108,8 +108,7 @@ namespace Watermark.Tests
         {
             string root = Pictures("failed");
             File.WriteAllText(root + "/src/bad.jpg", "not a picture");
-            string output = Host.Run("click btnAddImage:", root + "/src/a.jpg;" + root + "/src/bad.jpg", "set tbFolder " + root + "/out",
-                "click btnWatermarkImages_Preview:", "wait", "Ok", "No");
+            string output = Host.Run(Watermark("click btnAddImage:", root + "/src/a.jpg;" + root + "/src/bad.jpg", "set tbFolder " + root + "/out"));
 
             Assert.True(File.Exists(root + "/out/a.jpg"), output);
             Assert.Contains("alert: Not watermarked | " + root + "/src/bad.jpg: ", output);
